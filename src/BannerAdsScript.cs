@@ -204,6 +204,7 @@ public class BannerAdsScript : MonoBehaviour
     void ShowDefaultImg()
     {
         Debug.Log("Showing default img");
+        displayText = string.Empty;
         bottomBanner.sprite = defaultBannerImg;
 		topBanner.sprite = defaultBannerImg;
 		Color temp = bottomBanner.color;

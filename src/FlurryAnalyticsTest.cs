@@ -41,7 +41,7 @@ public class FlurryAnalyticsTest : MonoBehaviour
             parameters.Add("key1", "val1");
             parameters.Add("key2", "val2");
 
-            FlurryAnalytics.Instance().LogTimedEvent("TEST_EVENT_TIMED_" + Application.platform.ToString(), parameters);
+            FlurryAnalytics.Instance().LogTimedEvent("TEST_EVENT_TIMED_WITH_PARAMS_" + Application.platform.ToString(), parameters);
         }
         // Ending a timed event needs the exact name used to start it, built here the same way.
         if (GUI.Button(new Rect(20 + _buttonWidth, 200, _buttonWidth, _buttonHeight), "End Timed Event"))
