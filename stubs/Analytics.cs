@@ -11,9 +11,7 @@ public class FlurryAnalytics
 
 	public static FlurryAnalytics Instance() => instance;
 
-	public void LogEvent(string eventName, Dictionary<string, string> parameters = null, bool isTimed = false) =>
-		Log(isTimed ? "LogTimedEvent" : "LogEvent", eventName, parameters);
-
+	public void LogEvent(string eventName, Dictionary<string, string> parameters = null, bool isTimed = false) => Log("LogEvent", eventName, parameters);
 	public void LogTimedEvent(string eventName, Dictionary<string, string> parameters = null) => Log("LogTimedEvent", eventName, parameters);
 	public void EndTimedEvent(string eventName, Dictionary<string, string> parameters = null) => Log("EndTimedEvent", eventName, parameters);
 

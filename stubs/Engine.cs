@@ -237,7 +237,7 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) => key == Player.key;
 	}
 
-	public enum RuntimePlatform { OSXPlayer, WindowsPlayer, IPhonePlayer, Android, LinuxPlayer }
+	public enum RuntimePlatform { IPhonePlayer, Android, LinuxPlayer }
 
 	public enum SystemLanguage
 	{
