@@ -7,8 +7,14 @@ public class FlurryAnalyticsTest : MonoBehaviour
     /// Three buttons per row share the shorter screen side, with 10 px gaps at both edges and
     /// between them. For a shorter side of 640, each button is (640 - 40) / 3 = 200 px wide.
     /// </summary>
-    float _buttonWidth = (Mathf.Min(Screen.height, Screen.width) - 40) / 3;
+    float _buttonWidth;
     float _buttonHeight = 60;
+
+    // Unity forbids reading Screen in a field initializer, so the width is set here
+    void Start()
+    {
+        _buttonWidth = (Mathf.Min(Screen.height, Screen.width) - 40) / 3;
+    }
 
 	/// <summary>
 	/// Draws a lot of GUI buttons

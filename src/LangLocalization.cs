@@ -30,6 +30,8 @@ public class LangLocalization : MonoBehaviour {
 			Localize (Spanish);
 			break;
 		case "Chinese":
+		case "ChineseSimplified":
+		case "ChineseTraditional":
 			Localize (Chinese);
 			break;
 		case "Japanese":

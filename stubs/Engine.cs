@@ -101,6 +101,7 @@ namespace UnityEngine
 		public bool activeSelf { get; private set; } = true;
 		public Transform transform;
 		List<Component> components = new List<Component>();
+		internal static bool constructing;
 
 		public GameObject(string name)
 		{
@@ -118,7 +119,10 @@ namespace UnityEngine
 
 		public T AddComponent<T>() where T : Component, new()
 		{
-			T component = new T { gameObject = this };
+			constructing = true;
+			T component = new T();
+			constructing = false;
+			component.gameObject = this;
 			components.Add(component);
 			if (component is Behaviour b)
 			{
@@ -241,7 +245,7 @@ namespace UnityEngine
 
 	public enum SystemLanguage
 	{
-		Chinese, Danish, English, French, German, Greek, Indonesian, Italian, Japanese, Korean, Norwegian, Portuguese, Russian, Spanish, Swedish, Turkish, Vietnamese, Unknown
+		ChineseSimplified, ChineseTraditional, Danish, English, French, German, Greek, Indonesian, Italian, Japanese, Korean, Norwegian, Portuguese, Russian, Spanish, Swedish, Turkish, Vietnamese, Unknown
 	}
 
 	public static class Application
@@ -255,7 +259,11 @@ namespace UnityEngine
 		{
 			get
 			{
-				string code = CultureInfo.CurrentCulture.TwoLetterISOLanguageName;
+				CultureInfo culture = CultureInfo.CurrentCulture;
+				string code = culture.TwoLetterISOLanguageName;
+				// As current platforms report it, Chinese comes as its simplified or traditional member
+				if (code == "zh")
+					return (culture.Name + culture.Parent.Name).Contains("Hant") ? SystemLanguage.ChineseTraditional : SystemLanguage.ChineseSimplified;
 				return code != "iv" && Enum.TryParse(new CultureInfo(code).EnglishName.Split(' ')[0], out SystemLanguage language) ? language : SystemLanguage.Unknown;
 			}
 		}
@@ -283,8 +291,11 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width => 960;
-		public static int height => 640;
+		public static int width => Read(960);
+		public static int height => Read(640);
+
+		// As in Unity, a script's constructor or field initializer may not read the screen
+		static int Read(int size) => GameObject.constructing ? throw new InvalidOperationException("Screen is not allowed to be read from a MonoBehaviour constructor or field initializer; read it in Awake or Start") : size;
 	}
 
 	public class SerializeField : Attribute

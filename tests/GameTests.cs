@@ -125,6 +125,8 @@ public class Jobs : GameTest
 		string french = Run("wait 0.1\nkey escape\nkey escape\nshow");
 		Has(french, "LocalLogo text=\"Les animaux\"", "ExitText text=\"Veux-tu quitter ?\"", "ExitYes text=\"Oui\"", "ExitNo text=\"Non\"");
 		Lacks(french, "MainLogo");
+		CultureInfo.CurrentCulture = new CultureInfo("zh-CN");
+		Has(Run("wait 0.1\nshow"), "LocalLogo text=\"动物\"");
 		CultureInfo.CurrentCulture = new CultureInfo("nl-NL");
 		string dutch = Run("wait 0.1\nkey escape\nkey escape\nshow");
 		Has(dutch, "MainLogo", "ExitText text=\"Do you want to exit?\"");
