@@ -245,7 +245,7 @@ namespace UnityEngine
 
 	public enum SystemLanguage
 	{
-		ChineseSimplified, ChineseTraditional, Danish, English, French, German, Greek, Indonesian, Italian, Japanese, Korean, Norwegian, Portuguese, Russian, Spanish, Swedish, Turkish, Vietnamese, Unknown
+		ChineseSimplified, ChineseTraditional, Danish, French, German, Greek, Indonesian, Italian, Japanese, Korean, Norwegian, Portuguese, Russian, Spanish, Swedish, Turkish, Vietnamese, Unknown
 	}
 
 	public static class Application

@@ -58,7 +58,7 @@ namespace UnityEngine
 	{
 		static HttpClient client = new HttpClient();
 		Uri uri;
-		public byte[] bytes;
+		byte[] bytes;
 		public string error;
 
 		public WWW(string url)
