@@ -114,9 +114,9 @@ public class BannerAdsScript : MonoBehaviour
     }
 
 	void show_ParentalGate(){
-		DoParentalGateStuff ();
+		OpenParentalGate ();
 	}
-	void DoParentalGateStuff(){
+	void OpenParentalGate(){
 		ParentalGate.SetActive (true);
 		parental_inputtext.text = string.Empty;
 		// x is 10 to 19 and y 0 to 9 because Random.Range with ints excludes the upper bound, so

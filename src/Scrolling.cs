@@ -18,23 +18,23 @@ public class Scrolling : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		doStuff ();
+		ShowSelectedAnimal ();
 	}
 	public GameObject Leftbtn;
 	public GameObject Rightbtn;
 
 	public void Left(){
 		counter--;
-		doStuff ();
+		ShowSelectedAnimal ();
 	}
 	public void Right(){
 		counter++;
-		doStuff ();
+		ShowSelectedAnimal ();
 	}
 
 	public Text ColorName;
 
-	void doStuff(){
+	void ShowSelectedAnimal(){
 		// No bounds check here; Left and Right rely on Update hiding the buttons at index 0 and
 		// Planets.Length-1.
 		nameSound.clip = AnimalNameSound [counter];
