@@ -262,12 +262,9 @@ public class BannerAdsScript : MonoBehaviour
 
 			// The Play Store referrer value is itself URL-encoded, so "=" is written as %3D and
 			// "&" as %26 inside it.
-			string tmpStr = bannerLink + "&referrer=utm_source%3D" + Analytics_appname + "%26utm_medium%3DSmallBannerAds%26utm_content%3D" + displayText.Replace (" ", string.Empty) + "%26utm_campaign%3D" + displayText.Replace (" ", string.Empty);
-
-			Application.OpenURL (tmpStr);
+			Application.OpenURL (bannerLink + "&referrer=utm_source%3D" + Analytics_appname + "%26utm_medium%3DSmallBannerAds%26utm_content%3D" + displayText.Replace (" ", string.Empty) + "%26utm_campaign%3D" + displayText.Replace (" ", string.Empty));
 		} else {
-			string tmpStr = bannerLink + "&ct=SmallBannerAds-"+Analytics_appname+"&mt=8";
-			Application.OpenURL (tmpStr);
+			Application.OpenURL (bannerLink + "&ct=SmallBannerAds-"+Analytics_appname+"&mt=8");
 		}
     }
 

@@ -74,7 +74,6 @@ public class CharacterTapAnim : MonoBehaviour {
     /// </summary>
     void AllParameterFalse()
     {
-        AnimatorControllerParameter[] allparam = hit.collider.gameObject.GetComponent<Animator>().parameters;
         for (int l = 0; l < hit.collider.gameObject.GetComponent<Animator>().parameterCount; l++)
         {
             hit.collider.gameObject.GetComponent<Animator>().SetBool(hit.collider.gameObject.GetComponent<Animator>().GetParameter(l).name, false);
