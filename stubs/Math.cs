@@ -28,14 +28,11 @@ namespace UnityEngine
 		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
 	}
 
+	// Only a sprite's pivot, which nothing reads
 	public struct Vector2
 	{
-		public float x, y;
-
 		public Vector2(float x, float y)
 		{
-			this.x = x;
-			this.y = y;
 		}
 	}
 
